@@ -2,7 +2,6 @@ using Nop.Web.Controllers;
 using Microsoft.AspNetCore.Mvc;
 using Nop.Web.Factories;
 using Nop.Services.Catalog;
-using Nop.Core.Domain.Orders;
 using Nop.Core.Domain.Catalog;
 using Nop.Web.Models.Catalog;
 

@@ -6,7 +6,6 @@ using ObneRia.Nop.Framework.DependancyRegistrar;
 using ObneRia.Nop.Plugins.QuickView.Areas.Admin.Models;
 using ObneRia.Nop.Plugins.QuickView.Domain;
 using Microsoft.Extensions.DependencyInjection;
-using Nop.Web.Infrastructure;
 
 #endregion
 

@@ -5,7 +5,6 @@ using ObneRia.Nop.Framework.ViewLocations;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Routing;
 using System.Collections.Generic;
-using Nop.Web.Framework.Themes;
 
 #endregion
 

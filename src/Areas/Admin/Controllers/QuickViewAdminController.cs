@@ -7,7 +7,6 @@ using Nop.Core.Domain.Cms;
 using Nop.Services.Configuration;
 using Nop.Services.Localization;
 using Nop.Services.Stores;
-using Nop.Web.Framework.Mvc.Filters;
 using ObneRia.Nop.Framework.Areas.Admin.ControllerAttributes;
 using ObneRia.Nop.Framework.Areas.Admin.Controllers.Base;
 using ObneRia.Nop.Framework.Areas.Admin.Helpers;
