@@ -39,10 +39,15 @@ services.AddSingleton<IPermissionService>(new PermissionService { GrantedPermiss
 services.AddSingleton<IProductModelFactory, ProductModelFactory>();
 services.AddSingleton<IProductService>(new ProductService(new[]
 {
-    new Product { Id = 1, Name = "Two pictures", ShortDescription = "The short description", FullDescription = "The full description" },
-    new Product { Id = 2, Name = "No picture", ShortDescription = "The short description", FullDescription = "The full description" },
-    new Product { Id = 3, Name = "Deleted", Deleted = true }
+    new Product { Id = 1, Name = "Two pictures", ShortDescription = "The short description", FullDescription = "The full description", Published = true },
+    new Product { Id = 2, Name = "No picture", ShortDescription = "The short description", FullDescription = "The full description", Published = true },
+    new Product { Id = 3, Name = "Deleted", Deleted = true, Published = true },
+    new Product { Id = 4, Name = "Unpublished" },
+    new Product { Id = 5, Name = "Registered only", Published = true, SubjectToAcl = true },
+    new Product { Id = 6, Name = "Other store", Published = true, LimitedToStores = true }
 }));
+services.AddSingleton<IAclService>(new AclService { CustomerRoles = { "Guests" }, ProductRoles = { [5] = new List<string> { "Registered" } } });
+services.AddSingleton<IStoreMappingService>(provider => new StoreMappingService(provider.GetRequiredService<IStoreContext>()) { ProductStores = { [6] = new List<int> { 2 } } });
 services.AddSingleton<IPictureService>(new PictureService(new Dictionary<int, List<Picture>>
 {
     [1] = new List<Picture> { new Picture { Id = 1 }, new Picture { Id = 2, TitleAttribute = "Back" } }

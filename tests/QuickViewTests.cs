@@ -184,9 +184,10 @@ public class QuickViewTests : IClassFixture<WebApplicationFactory<Program>>
     }
 
     [Fact]
-    public async Task Data_IsEmptyForAnUnknownOrDeletedProduct()
+    public async Task Data_IsEmptyForAnUnknownDeletedOrHiddenProduct()
     {
-        foreach (var productId in new[] { 99, 3 })
+        // 4 is unpublished, 5 only for registered customers, 6 only in store 2.
+        foreach (var productId in new[] { 99, 3, 4, 5, 6 })
         {
             var response = await this._client.GetAsync($"/quickviewdata/?productId={productId}");
             Assert.Equal(200, (int)response.StatusCode);

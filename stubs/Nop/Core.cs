@@ -100,6 +100,9 @@ namespace Nop.Core.Domain.Catalog
         public string ShortDescription { get; set; }
         public string FullDescription { get; set; }
         public bool Deleted { get; set; }
+        public bool Published { get; set; }
+        public bool SubjectToAcl { get; set; }
+        public bool LimitedToStores { get; set; }
     }
 }
 

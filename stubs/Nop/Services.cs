@@ -8,6 +8,7 @@ using System.Linq.Expressions;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Http;
+using Nop.Core;
 using Nop.Core.Configuration;
 using Nop.Core.Domain.Catalog;
 using Nop.Core.Domain.Media;
@@ -128,6 +129,31 @@ namespace Nop.Services.Stores
     public class StoreService : IStoreService
     {
     }
+
+    public interface IStoreMappingService
+    {
+        bool Authorize(Product product);
+    }
+
+    /// <summary>
+    /// A product limited to stores is shown only in the stores the host maps it to.
+    /// </summary>
+    public class StoreMappingService : IStoreMappingService
+    {
+        private readonly IStoreContext _storeContext;
+
+        public StoreMappingService(IStoreContext storeContext)
+        {
+            this._storeContext = storeContext;
+        }
+
+        public Dictionary<int, List<int>> ProductStores { get; } = new Dictionary<int, List<int>>();
+
+        public bool Authorize(Product product)
+        {
+            return !product.LimitedToStores || (this.ProductStores.TryGetValue(product.Id, out var storeIds) && storeIds.Contains(this._storeContext.CurrentStore.Id));
+        }
+    }
 }
 
 namespace Nop.Services.Catalog
@@ -232,6 +258,27 @@ namespace Nop.Services.Security
         public bool Authorize(string permissionSystemName)
         {
             return this.GrantedPermissions.Contains(permissionSystemName);
+        }
+    }
+
+    public interface IAclService
+    {
+        bool Authorize(Product product);
+    }
+
+    /// <summary>
+    /// A sign-in stand-in: the visitor holds the customer roles the host grants, and a product
+    /// subject to ACL is shown only to the roles the host maps it to.
+    /// </summary>
+    public class AclService : IAclService
+    {
+        public HashSet<string> CustomerRoles { get; } = new HashSet<string>();
+
+        public Dictionary<int, List<string>> ProductRoles { get; } = new Dictionary<int, List<string>>();
+
+        public bool Authorize(Product product)
+        {
+            return !product.SubjectToAcl || (this.ProductRoles.TryGetValue(product.Id, out var roles) && roles.Any(this.CustomerRoles.Contains));
         }
     }
 }
