@@ -33,7 +33,7 @@ namespace ObneRia.Nop.Plugins.QuickView.Controllers
         /// the visitor (unpublished, not for the visitor's roles or not in this store), so the popup
         /// script has to handle an empty response.
         /// </summary>
-        public ActionResult QucikViewData(int productId)
+        public ActionResult QuickViewData(int productId)
         {
             var product = this._productService.GetProductById(productId);
             if (product == null || product.Deleted || !product.Published ||

@@ -46,12 +46,10 @@ namespace ObneRia.Nop.Plugins.QuickView.Infrastructure
             // SEO-friendly language URLs are on.
             var routeLanguagePattern = this.GetRouteLanguagePattern(routeBuilder);
 
-            // The action name here must match the method name exactly as it is spelled, including
-            // the transposed letters.
             routeBuilder.MapControllerRoute(
                 "QuickViewData",
                 $"{routeLanguagePattern}quickviewdata/",
-                new	{controller = "QuickViewCatalog", action = "QucikViewData" });
+                new	{controller = "QuickViewCatalog", action = "QuickViewData" });
 
             routeBuilder.MapControllerRoute(
                 "QuickViewButton",

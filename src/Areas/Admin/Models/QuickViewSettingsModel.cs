@@ -39,7 +39,7 @@ namespace ObneRia.Nop.Plugins.QuickView.Areas.Admin.Models
         public bool MakeQuickViewPopupDraggable { get; set; }
         public bool MakeQuickViewPopupDraggable_OverrideForStore { get; set; }
 
-        //enable qucik view popup overlay
+        //enable quick view popup overlay
         [NopResourceDisplayName("ObneRia.QuickView.Admin.Settings.EnableQuickViewPopupOverlay")]
         public bool EnableQuickViewPopupOverlay { get; set; }
         public bool EnableQuickViewPopupOverlay_OverrideForStore { get; set; }
