@@ -13,10 +13,11 @@ using ObneRia.Nop.Framework.Areas.Admin.Helpers;
 using ObneRia.Nop.Plugins.QuickView.Areas.Admin.Extensions;
 using ObneRia.Nop.Plugins.QuickView.Areas.Admin.Models;
 using ObneRia.Nop.Plugins.QuickView.Domain;
+using ObneRia.Nop.Plugins.QuickView.Infrastructure.Constants;
 
 namespace ObneRia.Nop.Plugins.QuickView.Areas.Admin.Controllers
 {
-    [ManagePluginsAdminAuthorize("ObneRia.Nop.Plugins.QuickView", false)]
+    [ManagePluginsAdminAuthorize(Plugin.SystemName, false)]
     public class QuickViewAdminController : Base7SpikesAdminController
     {
 		#region Fields
@@ -64,7 +65,7 @@ namespace ObneRia.Nop.Plugins.QuickView.Areas.Admin.Controllers
             // The stored Enabled flag only counts if the widget is also in the active widget list,
             // so the page never shows the plugin as on while the widget is switched off elsewhere.
             model.Enabled = model.Enabled &&
-                this._widgetSettings.ActiveWidgetSystemNames.Contains("ObneRia.Nop.Plugins.QuickView");
+                this._widgetSettings.ActiveWidgetSystemNames.Contains(Plugin.SystemName);
             model.ActiveStoreScopeConfiguration = storeScope;
 
             // Store 0 means all stores, where no override flags apply; the flags are only read
@@ -113,9 +114,9 @@ namespace ObneRia.Nop.Plugins.QuickView.Areas.Admin.Controllers
             // WidgetSettings at store 0, for all stores. Turning Enabled off never removes it from
             // the list, so the widget stays active until it is removed elsewhere.
             if(model.Enabled &&
-               !this._widgetSettings.ActiveWidgetSystemNames.Contains("ObneRia.Nop.Plugins.QuickView"))
+               !this._widgetSettings.ActiveWidgetSystemNames.Contains(Plugin.SystemName))
             {
-                this._widgetSettings.ActiveWidgetSystemNames.Add("ObneRia.Nop.Plugins.QuickView");
+                this._widgetSettings.ActiveWidgetSystemNames.Add(Plugin.SystemName);
                 this._settingService.SaveSetting(this._widgetSettings, 0);
             }
 
